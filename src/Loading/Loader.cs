@@ -1,0 +1,55 @@
+/*
+ * Sets up the mod's loader by filling two function-pointer tables from the static constructor.
+ * Their entries wrap creating a GameObject, reading the stored object, adding the Plugin component
+ * to it, and marking an object to survive scene loads.
+ */
+using System;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.UI;
+using ExitGames.Client.Photon;
+using Valve.VR;
+using Photon.Realtime;
+using BepInEx;
+using ObveVex;
+namespace Loading
+{
+	public partial class Loader:MonoBehaviour
+	{	
+		/// <summary>
+		/// Runs once, before the first access to any static member of Loader, so both tables exist
+		/// by the time that member uses them.
+		/// </summary>
+		static Loader()
+		{
+			InitBehaviourCallTable();
+			InitLoaderCallTable();
+		}
+		private static unsafe void InitLoaderCallTable()
+		{
+			LoaderCallTable = new IntPtr[4];
+			LoaderCallTable[0] = (IntPtr)(nint)(delegate*<GameObject>)(&CreateGameObject);
+			LoaderCallTable[1] = (IntPtr)(nint)(delegate*<GameObject>)(&GetLoaderObject);
+			LoaderCallTable[2] = (IntPtr)(nint)(delegate*<GameObject, Plugin>)(&AddPlugin);
+			LoaderCallTable[3] = (IntPtr)(nint)(delegate*<UnityEngine.Object, void>)(&KeepOnLoad);
+		}
+		private static unsafe void InitBehaviourCallTable()
+		{
+			BehaviourCallTable = new IntPtr[1];
+			// The single entry requires a MonoBehaviour argument.
+			BehaviourCallTable[0] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&AllocateDataSlotDisplayName);
+		}
+		private static GameObject gameobject;
+		public static bool loaded;
+		private static IntPtr[] LoaderCallTable;
+		private static IntPtr[] BehaviourCallTable;
+		public static GameObject CreateGameObject() => new GameObject();
+		public static GameObject GetLoaderObject() => gameobject;
+		public static Plugin AddPlugin(GameObject obj) => obj.AddComponent<Plugin>();
+		/// <summary>
+		/// DontDestroyOnLoad keeps the object through scene loads, and Unity applies it only to
+		/// root objects or to a component's root object.
+		/// </summary>
+		public static void KeepOnLoad(UnityEngine.Object obj) => UnityEngine.Object.DontDestroyOnLoad(obj);
+	}
+}
