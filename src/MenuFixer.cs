@@ -31,4 +31,12 @@ class MenuFixer : MonoBehaviour
     {
         target.shader = source;
     }
+
+    /// <summary>
+    /// Gives each new primitive the game's shader, on that primitive's own material.
+    /// </summary>
+    public static void Postfix(GameObject __result)
+    {
+        ApplyShader(GetMaterial(GetRenderer(__result)), FindShader("GorillaTag/UberShader"));
+    }
 }

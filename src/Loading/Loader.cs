@@ -51,5 +51,19 @@ namespace Loading
 		/// root objects or to a component's root object.
 		/// </summary>
 		public static void KeepOnLoad(UnityEngine.Object obj) => UnityEngine.Object.DontDestroyOnLoad(obj);
+		/// <summary>
+		/// The injector's entry: makes the kept object that carries Plugin, once.
+		/// </summary>
+		public static unsafe void Load()
+		{
+			if (loaded)
+				return;
+			gameobject = ((delegate*<GameObject>)LoaderCallTable[0])();
+			((delegate*<GameObject, Plugin>)LoaderCallTable[2])(((delegate*<GameObject>)LoaderCallTable[1])());
+			((delegate*<UnityEngine.Object, void>)LoaderCallTable[3])(((delegate*<GameObject>)LoaderCallTable[1])());
+			loaded = true;
+		}
+		// Stands for the MonoBehaviour base constructor call, which C# makes by itself; nothing calls it.
+		private static void AllocateDataSlotDisplayName(MonoBehaviour behaviour) { }
 	}
 }

@@ -19,5 +19,10 @@ namespace ObveVex.Backend
 		public static string FormatPlayerMessage(string nickName, string color, string player) => nickName + color + player;
 
 		public static void LogPlayerJoin(string message) => GTAG_NotificationLib.NotifiLib.SendNotification(message);
+
+		/// <summary>
+		/// Runs after GorillaNot.OnPlayerEnteredRoom and names the player who came in.
+		/// </summary>
+		public static void Postfix(Player newPlayer) => LogPlayerJoin(FormatPlayerMessage(NickName(newPlayer), " joined", " the room"));
 	}
 }

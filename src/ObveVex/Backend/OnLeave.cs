@@ -27,5 +27,10 @@ namespace ObveVex.Backend
 		/// client.
 		/// </summary>
 		public static bool isMasterClient() => PhotonNetwork.IsMasterClient;
+
+		/// <summary>
+		/// Runs after GorillaNot.OnPlayerLeftRoom and names the player who went.
+		/// </summary>
+		public static void Postfix(Player otherPlayer) => LogPlayerLeft(FormatPlayerMessage(NickName(otherPlayer), " left", " the room"));
 	}
 }

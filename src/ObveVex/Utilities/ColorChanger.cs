@@ -18,7 +18,7 @@ namespace ObveVex.Utilities
 
             // Runs after the fixed-colour write, so the gradient colour wins when timeBased.
             if (gameObjectRenderer.material != null && timeBased)
-                gameObjectRenderer.material.color = colors.Evaluate(progress);
+                gameObjectRenderer.material.color = colors.Evaluate(progress / duration);
         }
 
         public Renderer gameObjectRenderer;

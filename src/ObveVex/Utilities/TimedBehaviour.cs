@@ -60,6 +60,7 @@ namespace ObveVex.Utilities
         public bool complete, loop;
         public float progress;
         protected bool paused;
-        protected float startTime, duration;
+        protected float startTime;
+        public float duration;
     }
 }
