@@ -68,6 +68,7 @@ public class StartTests : WorldTest
     public void FirstTickBuildsOneMenuObjectAndEveryTickRunsMods()
     {
         World.Frames(3);
+        Assert.Empty(Engine.Errors);
         GameObject menu = World.Find<Mods>().gameObject;
         Assert.True(menu.kept);
         Assert.NotNull(menu.GetComponent<Plugin>());
