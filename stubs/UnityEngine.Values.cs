@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -26,7 +25,6 @@ namespace UnityEngine
         private Vector3 euler;
         public Vector3 eulerAngles => euler;
         public static Quaternion Euler(Vector3 euler) => new Quaternion { euler = euler };
-        public override string ToString() => euler.ToString();
     }
 
     public struct Color
