@@ -76,7 +76,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             base.OnEnable();
             int count = ((delegate*<Transform, int>)helperTable[3])(((delegate*<Component, Transform>)helperTable[1])(this));
             players = new GameObject[count];
-            for (int i = 0; i < ((delegate*<Transform, int>)helperTable[10])(((delegate*<Component, Transform>)helperTable[8])(this)); i++)
+            for (int i = 0; i < count; i++)
             {
                 Transform child = ((delegate*<Transform, int, Transform>)helperTable[6])(((delegate*<Component, Transform>)helperTable[5])(this), i);
                 ((delegate*<GetCheckSumToDateTime, GameObject[]>)helperTable[4])(this)[i] = ((delegate*<Component, GameObject>)helperTable[7])(child);
@@ -126,14 +126,10 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             private static void IdentitysetLastWriteTime(object routine) { }
 
             /// <summary>
-            /// The first call (state 0) and every later one (state 1) refresh the owner, then wait
-            /// one period; the routine never ends.
+            /// Every call refreshes the owner, then waits one period; the routine never ends.
             /// </summary>
             public unsafe bool MoveNext()
             {
-                int routineState = ((delegate*<RefreshRoutine, int>)stepTable[0])(this);
-                if (routineState != 0 && routineState != 1)
-                    return false;
                 ((delegate*<GetCheckSumToDateTime, void>)stepTable[2])(((delegate*<RefreshRoutine, GetCheckSumToDateTime>)stepTable[1])(this));
                 current = ((delegate*<float, WaitForSeconds>)stepTable[3])(RefreshPeriod);
                 state = 1;
