@@ -55,7 +55,9 @@ public class Host
             slot.transform.parent = Board.transform;
             slot.AddComponent<Text>();
             new GameObject("Portrait") { transform = { parent = slot.transform } }.AddComponent<RawImage>();
-            new GameObject("Speaker").transform.parent = slot.transform;
+            GameObject speaker = new GameObject("Speaker");
+            speaker.transform.parent = slot.transform;
+            speaker.SetActive(false);
         }
         Board.AddComponent<GetCheckSumToDateTime>();
 
@@ -119,8 +121,9 @@ public class Host
             case "join" when words.Length >= 2 && !remotes.ContainsKey(words[1]):
                 Player player = new Player(words[1], "USER" + (remotes.Count + 100));
                 if (words.Length > 2) player.CustomProperties["mods"] = words[2];
-                remotes[player.NickName] = (player, Rig(player, skinColors[remotes.Count % skinColors.Length]), Line(player));
+                // As in the game, the player enters the room first and the rig and scoreboard line come after.
                 PhotonServer.Join(player, PhotonNetwork.CurrentRoom ?? PhotonServer.OpenRoom());
+                remotes[player.NickName] = (player, Rig(player, skinColors[remotes.Count % skinColors.Length]), Line(player));
                 return $"{player.NickName} joined {PhotonServer.RoomOf(player).Name}\n";
             case "leave" when words.Length == 2 && remotes.TryGetValue(last, out var gone):
                 PhotonServer.Leave(gone.player);

@@ -269,13 +269,13 @@ public class MyPlugin : BaseUnityPlugin
     
     /// <summary>
     /// Immediate-mode GUI keeps no widgets between calls, so every control below is rebuilt from
-    /// the current field values each time. The key check comes first so a toggle applies within the
-    /// same call.
+    /// the current field values each time. OnGUI runs for several events in a frame, so the key is
+    /// checked only on the frame's one Repaint; it comes first so a toggle applies within that call.
     /// </summary>
     void OnGUI()
     {
         IInputSystem input = UnityInput.Current;
-        if (input.GetKeyDown(KeyCode.R))
+        if (input.GetKeyDown(KeyCode.R) && Event.current.type == EventType.Repaint)
         {
             showGUI = !showGUI;
         }

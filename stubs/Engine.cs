@@ -18,7 +18,7 @@ namespace UnityEngine
         private static readonly List<string> drawn = new List<string>();
 
         public static IEnumerable<GameObject> Objects => objects;
-        /// <summary>The GUI controls drawn in the last frame, one line each.</summary>
+        /// <summary>The GUI controls drawn in the last frame's Repaint, one line each.</summary>
         public static IReadOnlyList<string> Drawn => drawn;
         /// <summary>Every exception a message threw; the engine logs it and goes on, as Unity does.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -28,7 +28,7 @@ namespace UnityEngine
         public static void Click(float x, float y) => click = new Vector2(x, y);
         public static void Type(string text, float x, float y) => typing = (text, new Vector2(x, y));
 
-        /// <summary>One frame: Start where due, FixedUpdate, Update, coroutines, then OnGUI; input lasts one frame.</summary>
+        /// <summary>One frame: Start where due, FixedUpdate, Update, coroutines, then OnGUI once for each GUI event (Layout, then Repaint); input lasts one frame.</summary>
         public static void Frame()
         {
             Time.frameCount++;
@@ -37,8 +37,12 @@ namespace UnityEngine
             foreach (var entry in coroutines.ToList())
                 if (entry.owner.gameObject.activeInHierarchy && Time.time >= entry.resumeAt)
                     Advance(entry.owner, entry.routine);
-            drawn.Clear();
-            Broadcast("OnGUI");
+            foreach (EventType type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current = new Event { type = type };
+                drawn.Clear();
+                Broadcast("OnGUI");
+            }
             keysDown.Clear();
             click = null;
             typing = null;
@@ -117,6 +121,15 @@ namespace UnityEngine
             typing = null;
             return text;
         }
+    }
+
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event that the current OnGUI call handles.</summary>
+    public class Event
+    {
+        public static Event current { get; internal set; }
+        public EventType type;
     }
 
     public static class GUI

@@ -30,6 +30,16 @@ public class BoardTests : WorldTest
     }
 
     [Fact]
+    public void PlayerWhoseRigComesAfterEnteringGetsTheSlotAndThenThePortraitOnTheTimer()
+    {
+        World.EnterRoom("LATE", "Lou");
+        Assert.Equal(new[] { "LOCALPLAYER", "LOU", null, null }, Names);
+        World.Frames(50);
+        Texture skin = World.Find<GorillaGameManager>().FindPlayerVRRig(PhotonNetwork.PlayerList[1]).mainSkin.material.mainTexture;
+        Assert.Same(skin, Slot(1).transform.GetChild(0).GetComponent<RawImage>().texture);
+    }
+
+    [Fact]
     public void PlayerLeavingRefillsTheSlotsAndHidesTheLast()
     {
         World.EnterRoom("REFILL", "Gil", "Hal", "Ivy");

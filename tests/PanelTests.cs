@@ -16,6 +16,17 @@ public class PanelTests : WorldTest
     static string Drawn => string.Join("\n", Engine.Drawn);
 
     [Fact]
+    public void EachPressOfRTogglesThePanelOnce()
+    {
+        MyPlugin panel = World.Find<MyPlugin>();
+        bool shown = MyPlugin.IsGUIShown(panel);
+        World.Host.Run("key R");
+        Assert.NotEqual(shown, MyPlugin.IsGUIShown(panel));
+        World.Host.Run("key R");
+        Assert.Equal(shown, MyPlugin.IsGUIShown(panel));
+    }
+
+    [Fact]
     public void RoomTabJoinsTheTypedRoomARandomRoomAndDisconnects()
     {
         PhotonNetwork.Disconnect();

@@ -295,15 +295,18 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             // name can vary with the machine's locale.
             self.players[playerIndex].GetComponent<Text>().text = PhotonNetwork.PlayerList[playerIndex].NickName.ToUpper();
 
-            // The rig is used below without a null check, so every listed player is assumed to
-            // have a rig.
+            // A player who has just entered may have no rig yet; the portrait is then filled by a
+            // later refresh.
             VRRig playerRig = GorillaGameManager.instance.FindPlayerVRRig(PhotonNetwork.PlayerList[playerIndex]);
             rig = playerRig;
 
             // Only the texture reference and the colour value are copied. A later change to the
             // rig's tint shows on the portrait only after the next refresh.
-            self.players[playerIndex].transform.GetChild(0).gameObject.GetComponent<RawImage>().texture = rig.mainSkin.material.mainTexture;
-            self.players[playerIndex].transform.GetChild(0).gameObject.GetComponent<RawImage>().color = rig.mainSkin.material.color;
+            if (rig != null)
+            {
+                self.players[playerIndex].transform.GetChild(0).gameObject.GetComponent<RawImage>().texture = rig.mainSkin.material.mainTexture;
+                self.players[playerIndex].transform.GetChild(0).gameObject.GetComponent<RawImage>().color = rig.mainSkin.material.color;
+            }
 
             GorillaPlayerScoreboardLine[] scoreboardLines = FindObjectsOfType<GorillaPlayerScoreboardLine>();
 
