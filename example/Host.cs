@@ -6,7 +6,7 @@ using System.Text;
 using BepInEx;
 using GorillaNetworking;
 using ObveVex;
-using ObveVex.Backend.UseUserProtectedKeyExceptionType;
+using ObveVex.Backend;
 using ObveVex.UI;
 using Photon.Pun;
 using Photon.Realtime;
@@ -59,7 +59,7 @@ public class Host
             speaker.transform.parent = slot.transform;
             speaker.SetActive(false);
         }
-        Board.AddComponent<GetCheckSumToDateTime>();
+        Board.AddComponent<PlayerBoard>();
 
         if (inject)
         {

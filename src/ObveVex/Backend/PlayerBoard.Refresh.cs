@@ -9,16 +9,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using unsafe RefreshStep = delegate*<ref int, ref int, ref int, ref UnityEngine.GameObject[], ref int, ref UnityEngine.GameObject, ref bool, ref int, ref bool, ref VRRig, ref GorillaPlayerScoreboardLine[], ref int, ref GorillaPlayerScoreboardLine, ref bool, ref bool, ObveVex.Backend.UseUserProtectedKeyExceptionType.GetCheckSumToDateTime, void>;
+using unsafe RefreshStep = delegate*<ref int, ref int, ref int, ref UnityEngine.GameObject[], ref int, ref UnityEngine.GameObject, ref bool, ref int, ref bool, ref VRRig, ref GorillaPlayerScoreboardLine[], ref int, ref GorillaPlayerScoreboardLine, ref bool, ref bool, ObveVex.Backend.PlayerBoard, void>;
 
-namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
+namespace ObveVex.Backend
 {
-    public partial class GetCheckSumToDateTime
+    public partial class PlayerBoard
     {
         /// <summary>
         /// Each step sits at the state number that the steps before it write to reach it.
         /// </summary>
-        private static unsafe void setCurrencyDecimalSeparatorSetEntryPoint()
+        private static unsafe void InitStepTable()
         {
             stepTable = new IntPtr[17];
             stepTable[0] = (IntPtr)(RefreshStep)(&StepBeginHide);
@@ -43,7 +43,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// <summary>
         /// Runs the steps from state 0 until StepMarkDone sets exitState to 17.
         /// </summary>
-        private unsafe void UseNewMaxArraySizememid()
+        private unsafe void Refresh()
         {
             int state = 0, exitState = 0, unusedValue = 0, slotIndex = 0, playerIndex = 0, lineIndex = 0;
             GameObject[] slots = null;
@@ -58,7 +58,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             }
         }
 
-        private unsafe IEnumerator UppercaseLetterDeclaredOnly()
+        private unsafe IEnumerator RefreshOnTimer()
         {
             RefreshRoutine routine = ((delegate*<int, RefreshRoutine>)routineFactoryTable[0])(0);
             routine.owner = this;
@@ -66,7 +66,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         }
 
         // Stands for the MonoBehaviourPunCallbacks base constructor call, which C# makes by itself; nothing calls it.
-        private static void GetIntSwitchWrappers(MonoBehaviourPunCallbacks callbacks) { }
+        private static void BaseConstructor(MonoBehaviourPunCallbacks callbacks) { }
 
         /// <summary>
         /// Takes one slot per child of the board, in order, and starts the timed refresh.
@@ -79,9 +79,9 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             for (int i = 0; i < count; i++)
             {
                 Transform child = ((delegate*<Transform, int, Transform>)helperTable[6])(((delegate*<Component, Transform>)helperTable[5])(this), i);
-                ((delegate*<GetCheckSumToDateTime, GameObject[]>)helperTable[4])(this)[i] = ((delegate*<Component, GameObject>)helperTable[7])(child);
+                ((delegate*<PlayerBoard, GameObject[]>)helperTable[4])(this)[i] = ((delegate*<Component, GameObject>)helperTable[7])(child);
             }
-            ((delegate*<MonoBehaviour, IEnumerator, Coroutine>)helperTable[12])(this, ((delegate*<GetCheckSumToDateTime, IEnumerator>)helperTable[11])(this));
+            ((delegate*<MonoBehaviour, IEnumerator, Coroutine>)helperTable[12])(this, ((delegate*<PlayerBoard, IEnumerator>)helperTable[11])(this));
         }
 
         // Each room event calls its base directly: entry 0 of these tables calls it virtually, which
@@ -89,25 +89,25 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         public override unsafe void OnPlayerEnteredRoom(Player newPlayer)
         {
             base.OnPlayerEnteredRoom(newPlayer);
-            ((delegate*<GetCheckSumToDateTime, void>)playerEnteredTable[1])(this);
+            ((delegate*<PlayerBoard, void>)playerEnteredTable[1])(this);
         }
 
         public override unsafe void OnPlayerLeftRoom(Player otherPlayer)
         {
             base.OnPlayerLeftRoom(otherPlayer);
-            ((delegate*<GetCheckSumToDateTime, void>)playerLeftTable[1])(this);
+            ((delegate*<PlayerBoard, void>)playerLeftTable[1])(this);
         }
 
         public override unsafe void OnJoinedRoom()
         {
             base.OnJoinedRoom();
-            ((delegate*<GetCheckSumToDateTime, void>)joinedRoomTable[1])(this);
+            ((delegate*<PlayerBoard, void>)joinedRoomTable[1])(this);
         }
 
         public override unsafe void OnLeftRoom()
         {
             base.OnLeftRoom();
-            ((delegate*<GetCheckSumToDateTime, void>)leftRoomTable[1])(this);
+            ((delegate*<PlayerBoard, void>)leftRoomTable[1])(this);
         }
 
         private sealed partial class RefreshRoutine
@@ -123,14 +123,14 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             }
 
             // Stands for the object base constructor call, which C# makes by itself; nothing calls it.
-            private static void IdentitysetLastWriteTime(object routine) { }
+            private static void BaseConstructor(object routine) { }
 
             /// <summary>
             /// Every call refreshes the owner, then waits one period; the routine never ends.
             /// </summary>
             public unsafe bool MoveNext()
             {
-                ((delegate*<GetCheckSumToDateTime, void>)stepTable[2])(((delegate*<RefreshRoutine, GetCheckSumToDateTime>)stepTable[1])(this));
+                ((delegate*<PlayerBoard, void>)stepTable[2])(((delegate*<RefreshRoutine, PlayerBoard>)stepTable[1])(this));
                 current = ((delegate*<float, WaitForSeconds>)stepTable[3])(RefreshPeriod);
                 state = 1;
                 return true;

@@ -16,9 +16,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
+namespace ObveVex.Backend
 {
-    public partial class GetCheckSumToDateTime : MonoBehaviourPunCallbacks
+    public partial class PlayerBoard : MonoBehaviourPunCallbacks
     {
         /// <summary>
         /// Slot i shows PhotonNetwork.PlayerList[i], so this array must be at least as long as the
@@ -67,19 +67,19 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Returns the board's live array, not a copy, so writes through it change the board's
         /// slots; GetPlayers1 behaves the same.
         /// </summary>
-        public static GameObject[] GetPlayers2(GetCheckSumToDateTime board) => board.players;
+        public static GameObject[] GetPlayers2(PlayerBoard board) => board.players;
 
         /// <summary>
         /// Refresh1 to Refresh4 all run the same refresh method. Each one is stored in a different
         /// callback table, so every room event has its own entry point.
         /// </summary>
-        public static void Refresh1(GetCheckSumToDateTime board) => board.UseNewMaxArraySizememid();
+        public static void Refresh1(PlayerBoard board) => board.Refresh();
 
-        public static void Refresh2(GetCheckSumToDateTime board) => board.UseNewMaxArraySizememid();
+        public static void Refresh2(PlayerBoard board) => board.Refresh();
 
-        public static void Refresh3(GetCheckSumToDateTime board) => board.UseNewMaxArraySizememid();
+        public static void Refresh3(PlayerBoard board) => board.Refresh();
 
-        public static void Refresh4(GetCheckSumToDateTime board) => board.UseNewMaxArraySizememid();
+        public static void Refresh4(PlayerBoard board) => board.Refresh();
 
         /// <summary>
         /// Thin static wrappers around single Unity members. The receiver is passed as the first
@@ -162,7 +162,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
 
         public static SpriteRenderer GetSpeakerIcon(GorillaPlayerScoreboardLine b) => b.speakerIcon;
 
-        public static GameObject[] GetPlayers1(GetCheckSumToDateTime b) => b.players;
+        public static GameObject[] GetPlayers1(PlayerBoard b) => b.players;
 
         public static void CallOnEnable(MonoBehaviourPunCallbacks b) => b.OnEnable();
 
@@ -186,12 +186,12 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
 
         public static void CallOnLeftRoom(MonoBehaviourPunCallbacks b) => b.OnLeftRoom();
 
-        private static void StepEnd(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepEnd(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             state = 16;
         }
 
-        private static void StepNextPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepNextPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             int nextIndex = playerIndex + 1;
             playerIndex = nextIndex;
@@ -209,7 +209,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Taken when the list entry at playerIndex is null. The matching slot is hidden and the
         /// index advances exactly as in StepNextPlayer, so a null entry never stops the walk.
         /// </summary>
-        private static void StepHideEmptySlot(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepHideEmptySlot(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             self.players[playerIndex].SetActive(false);
             int nextIndex = playerIndex + 1;
@@ -224,7 +224,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Skips a line whose player does not match. moreLines * -4 + 12 yields 8 to examine the
         /// next line and 12 once every line has been seen.
         /// </summary>
-        private static void StepNextLine(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepNextLine(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             lineIndex++;
             int moreLines = lineIndex < lines.Length ? 1 : 0;
@@ -235,7 +235,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Entry test of the line scan. If no scoreboard lines were found, 0 &lt; 0 is false and
         /// the state becomes 12 without touching the speaker child.
         /// </summary>
-        private static void StepCheckLineLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckLineLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             int moreLines = lineIndex < lines.Length ? 1 : 0;
             state = moreLines * -4 + 12;
@@ -246,7 +246,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// 1. The scan does not stop at a match, so if two lines share a player, the last one found
         /// decides the indicator.
         /// </summary>
-        private static void StepShowSpeaker(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepShowSpeaker(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             self.players[playerIndex].transform.GetChild(1).gameObject.SetActive(line.speakerIcon.enabled);
             lineIndex++;
@@ -258,14 +258,14 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Bound test of the player walk without advancing the index. With an empty player list the
         /// value is 16 at once, and no slot is filled.
         /// </summary>
-        private static void StepCheckPlayerLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckPlayerLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             hasMorePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
             int nextState = (hasMorePlayers ? 1 : 0) * -10 + 16;
             state = nextState;
         }
 
-        private static void StepCheckLine(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckLine(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             line = lines[lineIndex];
             // Compares the line's player with the current list entry using ==.
@@ -278,7 +278,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// <summary>
         /// Records completion by setting exitState to 17 and leaves state unchanged.
         /// </summary>
-        private static void StepMarkDone(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepMarkDone(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             exitState = 17;
         }
@@ -288,7 +288,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// scoreboard lines are fetched once per player and lineIndex is reset, so every player's
         /// scan starts from the first line.
         /// </summary>
-        private static void StepShowPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepShowPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             self.players[playerIndex].SetActive(true);
             // ToUpper without arguments follows the current culture's casing rules, so the shown
@@ -315,7 +315,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             state = 11;
         }
 
-        private static void StepCheckInRoom(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckInRoom(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             // inRoom * 1 + 4 gives 5 when the client is in a room and 4 when it is not.
             notInRoom = !PhotonNetwork.InRoom;
@@ -326,7 +326,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// <summary>
         /// Does no work of its own; it only links the end of the line scan to state 14.
         /// </summary>
-        private static void StepAfterLines(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepAfterLines(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             state = 14;
         }
@@ -335,13 +335,13 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         /// Resets playerIndex so that each refresh walks the list from its first player. Slot and
         /// list indexes stay aligned only because both start at 0.
         /// </summary>
-        private static void StepBeginPlayers(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepBeginPlayers(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             playerIndex = 0;
             state = 15;
         }
 
-        private static void StepCheckPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             // Indexing PlayerList at playerIndex relies on the preceding bound check against the
             // same list.
@@ -351,7 +351,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             state = noPlayer * 6 + 7;
         }
 
-        private static void StepHideSlot(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepHideSlot(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             // Hides one slot and advances the index. With 4 slots, index 3 becomes 4, so moreSlots
             // is 0 and the state is 0 * -2 + 3 = 3; while slots remain it is 1.
@@ -363,7 +363,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             state = moreSlots * -2 + 3;
         }
 
-        private static void StepCheckHideLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepCheckHideLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             // Entry test of the hide pass. An empty players array gives state 3 at once, and no
             // slot is touched.
@@ -371,7 +371,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             state = moreSlots * -2 + 3;
         }
 
-        private static void StepBeginHide(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, GetCheckSumToDateTime self)
+        private static void StepBeginHide(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             // Copies the array reference, not its elements, so the hide pass walks the board's
             // current array.
@@ -388,39 +388,39 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             // two-entry order as the other room-event tables.
             playerLeftTable = new IntPtr[2];
             playerLeftTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, Player, void>)&CallOnPlayerLeftRoom;
-            playerLeftTable[1] = (IntPtr)(delegate*<GetCheckSumToDateTime, void>)&Refresh2;
+            playerLeftTable[1] = (IntPtr)(delegate*<PlayerBoard, void>)&Refresh2;
         }
 
         private static unsafe void InitJoinedRoomTable()
         {
             joinedRoomTable = new IntPtr[2];
             joinedRoomTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, void>)&CallOnJoinedRoom;
-            joinedRoomTable[1] = (IntPtr)(delegate*<GetCheckSumToDateTime, void>)&Refresh3;
+            joinedRoomTable[1] = (IntPtr)(delegate*<PlayerBoard, void>)&Refresh3;
         }
 
         private static unsafe void InitLeftRoomTable()
         {
             leftRoomTable = new IntPtr[2];
             leftRoomTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, void>)&CallOnLeftRoom;
-            leftRoomTable[1] = (IntPtr)(delegate*<GetCheckSumToDateTime, void>)&Refresh4;
+            leftRoomTable[1] = (IntPtr)(delegate*<PlayerBoard, void>)&Refresh4;
         }
 
         private static unsafe void InitBaseCallbackTable()
         {
-            // Holds a single pointer to GetIntSwitchWrappers, stored under a
+            // Holds a single pointer to BaseConstructor, stored under a
             // MonoBehaviourPunCallbacks-to-void signature.
             baseCallbackTable = new IntPtr[1];
-            baseCallbackTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, void>)&GetIntSwitchWrappers;
+            baseCallbackTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, void>)&BaseConstructor;
         }
 
         /// <summary>
         /// Runs once, before the type is first used, so every table is filled before any instance
-        /// callback or helper can read it. setCurrencyDecimalSeparatorSetEntryPoint is called
-        /// before any table is built.
+        /// callback or helper can read it. InitStepTable is called
+        /// before any other table is built.
         /// </summary>
-        static GetCheckSumToDateTime()
+        static PlayerBoard()
         {
-            setCurrencyDecimalSeparatorSetEntryPoint();
+            InitStepTable();
             InitBaseCallbackTable();
             InitLeftRoomTable();
             InitJoinedRoomTable();
@@ -440,14 +440,14 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             helperTable[1] = (IntPtr)(delegate*<Component, Transform>)&GetTransform4;
             helperTable[2] = (IntPtr)(delegate*<Transform, int, Transform>)&GetChild4;
             helperTable[3] = (IntPtr)(delegate*<Transform, int>)&GetChildCount1;
-            helperTable[4] = (IntPtr)(delegate*<GetCheckSumToDateTime, GameObject[]>)&GetPlayers1;
+            helperTable[4] = (IntPtr)(delegate*<PlayerBoard, GameObject[]>)&GetPlayers1;
             helperTable[5] = (IntPtr)(delegate*<Component, Transform>)&GetTransform1;
             helperTable[6] = (IntPtr)(delegate*<Transform, int, Transform>)&GetChild2;
             helperTable[7] = (IntPtr)(delegate*<Component, GameObject>)&GetGameObject1;
             helperTable[8] = (IntPtr)(delegate*<Component, Transform>)&GetTransform2;
             helperTable[9] = (IntPtr)(delegate*<Transform, int, Transform>)&GetChild1;
             helperTable[10] = (IntPtr)(delegate*<Transform, int>)&GetChildCount2;
-            helperTable[11] = (IntPtr)(delegate*<GetCheckSumToDateTime, IEnumerator>)&CreateRefreshEnumerator;
+            helperTable[11] = (IntPtr)(delegate*<PlayerBoard, IEnumerator>)&CreateRefreshEnumerator;
             helperTable[12] = (IntPtr)(delegate*<MonoBehaviour, IEnumerator, Coroutine>)&StartRoutine;
         }
 
@@ -455,7 +455,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         {
             playerEnteredTable = new IntPtr[2];
             playerEnteredTable[0] = (IntPtr)(delegate*<MonoBehaviourPunCallbacks, Player, void>)&CallOnPlayerEnteredRoom;
-            playerEnteredTable[1] = (IntPtr)(delegate*<GetCheckSumToDateTime, void>)&Refresh1;
+            playerEnteredTable[1] = (IntPtr)(delegate*<PlayerBoard, void>)&Refresh1;
         }
 
         private static unsafe void InitRoutineFactoryTable()
@@ -477,9 +477,9 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
         private static RefreshRoutine CreateRefreshRoutine(int state) => new RefreshRoutine(state);
 
         /// <summary>
-        /// Delegates to UppercaseLetterDeclaredOnly on the given board.
+        /// Delegates to RefreshOnTimer on the given board.
         /// </summary>
-        public static IEnumerator CreateRefreshEnumerator(GetCheckSumToDateTime board) => board.UppercaseLetterDeclaredOnly();
+        public static IEnumerator CreateRefreshEnumerator(PlayerBoard board) => board.RefreshOnTimer();
 
         private sealed partial class RefreshRoutine : IEnumerator<object>, IDisposable, IEnumerator
         {
@@ -497,7 +497,7 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             /// Board that this routine refreshes; RefreshOwner is called on the value read through
             /// GetOwner.
             /// </summary>
-            public GetCheckSumToDateTime owner;
+            public PlayerBoard owner;
 
             private static IntPtr[] reportTable;
 
@@ -523,23 +523,23 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
             }
 
             /// <summary>
-            /// Stores IdentitysetLastWriteTime under an object-to-void signature.
+            /// Stores BaseConstructor under an object-to-void signature.
             /// </summary>
             private static unsafe void InitReportTable()
             {
                 reportTable = new IntPtr[1];
-                reportTable[0] = (IntPtr)(delegate*<object, void>)&IdentitysetLastWriteTime;
+                reportTable[0] = (IntPtr)(delegate*<object, void>)&BaseConstructor;
             }
 
             public static int GetState(RefreshRoutine routine) => routine.state;
 
-            public static GetCheckSumToDateTime GetOwner(RefreshRoutine routine) => routine.owner;
+            public static PlayerBoard GetOwner(RefreshRoutine routine) => routine.owner;
 
             /// <summary>
             /// Refreshes through the same method that Refresh1 to Refresh4 call, so a timed refresh
             /// and an event-driven refresh produce the same board.
             /// </summary>
-            public static void RefreshOwner(GetCheckSumToDateTime board) => board.UseNewMaxArraySizememid();
+            public static void RefreshOwner(PlayerBoard board) => board.Refresh();
 
             /// <summary>
             /// Builds a new WaitForSeconds on every call; Unity's coroutine scheduler treats a
@@ -553,8 +553,8 @@ namespace ObveVex.Backend.UseUserProtectedKeyExceptionType
                 // builds the wait.
                 stepTable = new IntPtr[4];
                 stepTable[0] = (IntPtr)(delegate*<RefreshRoutine, int>)&GetState;
-                stepTable[1] = (IntPtr)(delegate*<RefreshRoutine, GetCheckSumToDateTime>)&GetOwner;
-                stepTable[2] = (IntPtr)(delegate*<GetCheckSumToDateTime, void>)&RefreshOwner;
+                stepTable[1] = (IntPtr)(delegate*<RefreshRoutine, PlayerBoard>)&GetOwner;
+                stepTable[2] = (IntPtr)(delegate*<PlayerBoard, void>)&RefreshOwner;
                 stepTable[3] = (IntPtr)(delegate*<float, WaitForSeconds>)&CreateWait;
             }
 
