@@ -282,8 +282,7 @@ public class MyPlugin : BaseUnityPlugin
 
         if (showGUI)
         {
-            string toGMTResult = $"| Dorvevik's Gorilla Tag Template | {PluginInfo.Version}";
-            GUI.Box(new Rect(10, 10, 200, 90), toGMTResult);
+            GUI.Box(new Rect(10, 10, 200, 90), $"| Dorvevik's Gorilla Tag Template | {PluginInfo.Version}");
 
             // GUI.Button is true only on the event where the click completes, so each branch runs
             // once per click.
@@ -344,9 +343,9 @@ public class MyPlugin : BaseUnityPlugin
                     // A null value means the player has no "mods" property and gets "MODS: NONE".
                     // Example: a player Alpha with mods "x,y" and user ID 123 shows as NAME:Alpha
                     // > MODS: x,y > USERID: 123.
-                    if (PhotonNetwork.PlayerList[i].CustomProperties[("mods")] != null)
+                    if (PhotonNetwork.PlayerList[i].CustomProperties["mods"] != null)
                     {
-                        GUILayout.Label($"NAME:{PhotonNetwork.PlayerList[i].NickName} > MODS: {PhotonNetwork.PlayerList[i].CustomProperties[("mods")].ToString()} > USERID: {PhotonNetwork.PlayerList[i].UserId}");
+                        GUILayout.Label($"NAME:{PhotonNetwork.PlayerList[i].NickName} > MODS: {PhotonNetwork.PlayerList[i].CustomProperties["mods"].ToString()} > USERID: {PhotonNetwork.PlayerList[i].UserId}");
                     }
                     else
                     {

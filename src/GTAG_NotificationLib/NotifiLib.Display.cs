@@ -23,13 +23,13 @@ namespace GTAG_NotificationLib
 		}
 
 		// Stands for the MonoBehaviour base constructor call, which C# makes by itself; nothing calls it.
-		private static void PathCulture(MonoBehaviour behaviour) { }
+		private static void BaseConstructor(MonoBehaviour behaviour) { }
 
 		/// <summary>
 		/// Fills InitCallTable with the HUD-building helpers, FindObject to SetMaterial, in their
 		/// declared order.
 		/// </summary>
-		private static unsafe void MetadataSectionDescriptionDatasetSafeWaitHandle()
+		private static unsafe void InitInitCallTable()
 		{
 			InitCallTable = new IntPtr[58];
 			InitCallTable[0] = (IntPtr)(nint)(delegate*<string, GameObject>)(&FindObject);

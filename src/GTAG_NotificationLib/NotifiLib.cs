@@ -361,7 +361,7 @@ namespace GTAG_NotificationLib
 			MaterialCallTable[0] = (IntPtr)(nint)(delegate*<string, Shader>)(&FindShader);
 			MaterialCallTable[1] = (IntPtr)(nint)(delegate*<Shader, Material>)(&CreateMaterial);
 			// This slot's target takes a MonoBehaviour, so the caller must pass one.
-			MaterialCallTable[2] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&PathCulture);
+			MaterialCallTable[2] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
 		}
 
 		/// <summary>
@@ -374,10 +374,10 @@ namespace GTAG_NotificationLib
 		public static void RunInitNotifyCallTable() => InitNotifyCallTable();
 		public static void RunInitUpdateCallTable() => InitUpdateCallTable();
 		/// <summary>
-		/// Unlike the other wrappers, this one runs MetadataSectionDescriptionDatasetSafeWaitHandle
-		/// rather than one of the Init methods above.
+		/// Unlike the other wrappers, this one runs InitInitCallTable, which lies beside the HUD
+		/// code rather than among the Init methods above.
 		/// </summary>
-		public static void RunInitInitCallTable() => MetadataSectionDescriptionDatasetSafeWaitHandle();
+		public static void RunInitInitCallTable() => InitInitCallTable();
 		/// <summary>
 		/// Fills six slots with the wrappers in the order material, clear-past, clear, notify,
 		/// update, then RunInitInitCallTable. Each table is filled only when its entry is invoked.

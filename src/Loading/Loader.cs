@@ -37,7 +37,7 @@ namespace Loading
 		{
 			BehaviourCallTable = new IntPtr[1];
 			// The single entry requires a MonoBehaviour argument.
-			BehaviourCallTable[0] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&AllocateDataSlotDisplayName);
+			BehaviourCallTable[0] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
 		}
 		private static GameObject gameobject;
 		public static bool loaded;
@@ -64,6 +64,6 @@ namespace Loading
 			loaded = true;
 		}
 		// Stands for the MonoBehaviour base constructor call, which C# makes by itself; nothing calls it.
-		private static void AllocateDataSlotDisplayName(MonoBehaviour behaviour) { }
+		private static void BaseConstructor(MonoBehaviour behaviour) { }
 	}
 }

@@ -16,7 +16,7 @@ namespace ObveVex.Backend
 		/// <summary>
 		/// Plain concatenation without separators, so ("A", "x", "B") gives "AxB".
 		/// </summary>
-		public static string FormatPlayerMessage(string nickName, string color, string player) => nickName + color + player;
+		public static string FormatPlayerMessage(string nickName, string verb, string ending) => nickName + verb + ending;
 
 		public static void LogPlayerJoin(string message) => GTAG_NotificationLib.NotifiLib.SendNotification(message);
 

@@ -18,7 +18,7 @@ namespace ObveVex.Backend
 		/// </summary>
 		public static string NickName(Player player) => player.NickName;
 
-		public static string FormatPlayerMessage(string nickName, string color, string player) => nickName + color + player;
+		public static string FormatPlayerMessage(string nickName, string verb, string ending) => nickName + verb + ending;
 
 		public static void LogPlayerLeft(string message) => GTAG_NotificationLib.NotifiLib.SendNotification(message);
 
