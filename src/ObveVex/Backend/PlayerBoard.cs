@@ -193,16 +193,13 @@ namespace ObveVex.Backend
 
         private static void StepNextPlayer(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
-            int nextIndex = playerIndex + 1;
-            playerIndex = nextIndex;
+            playerIndex++;
             // PhotonNetwork.PlayerList is read again at each bound check rather than cached, so a
             // join or leave during a refresh changes the length this loop is tested against.
-            bool morePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
-            hasMorePlayers = morePlayers;
+            hasMorePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
             // With a worked case of 3 players: index 2 becomes 3, 3 < 3 is false, so the value is
             // 0 * -10 + 16 = 16 and the walk ends; while players remain the value is 6.
-            int nextState = (hasMorePlayers ? 1 : 0) * -10 + 16;
-            state = nextState;
+            state = (hasMorePlayers ? 1 : 0) * -10 + 16;
         }
 
         /// <summary>
@@ -212,12 +209,9 @@ namespace ObveVex.Backend
         private static void StepHideEmptySlot(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             self.players[playerIndex].SetActive(false);
-            int nextIndex = playerIndex + 1;
-            playerIndex = nextIndex;
-            bool morePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
-            hasMorePlayers = morePlayers;
-            int nextState = (hasMorePlayers ? 1 : 0) * -10 + 16;
-            state = nextState;
+            playerIndex++;
+            hasMorePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
+            state = (hasMorePlayers ? 1 : 0) * -10 + 16;
         }
 
         /// <summary>
@@ -261,8 +255,7 @@ namespace ObveVex.Backend
         private static void StepCheckPlayerLoop(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
         {
             hasMorePlayers = playerIndex < PhotonNetwork.PlayerList.Length;
-            int nextState = (hasMorePlayers ? 1 : 0) * -10 + 16;
-            state = nextState;
+            state = (hasMorePlayers ? 1 : 0) * -10 + 16;
         }
 
         private static void StepCheckLine(ref int state, ref int exitState, ref int unusedValue, ref GameObject[] slots, ref int slotIndex, ref GameObject slot, ref bool notInRoom, ref int playerIndex, ref bool hasPlayer, ref VRRig rig, ref GorillaPlayerScoreboardLine[] lines, ref int lineIndex, ref GorillaPlayerScoreboardLine line, ref bool isLinePlayer, ref bool hasMorePlayers, PlayerBoard self)
@@ -297,8 +290,7 @@ namespace ObveVex.Backend
 
             // A player who has just entered may have no rig yet; the portrait is then filled by a
             // later refresh.
-            VRRig playerRig = GorillaGameManager.instance.FindPlayerVRRig(PhotonNetwork.PlayerList[playerIndex]);
-            rig = playerRig;
+            rig = GorillaGameManager.instance.FindPlayerVRRig(PhotonNetwork.PlayerList[playerIndex]);
 
             // Only the texture reference and the colour value are copied. A later change to the
             // rig's tint shows on the portrait only after the next refresh.
@@ -308,9 +300,7 @@ namespace ObveVex.Backend
                 self.players[playerIndex].transform.GetChild(0).gameObject.GetComponent<RawImage>().color = rig.mainSkin.material.color;
             }
 
-            GorillaPlayerScoreboardLine[] scoreboardLines = FindObjectsOfType<GorillaPlayerScoreboardLine>();
-
-            lines = scoreboardLines;
+            lines = FindObjectsOfType<GorillaPlayerScoreboardLine>();
             lineIndex = 0;
             state = 11;
         }
@@ -375,10 +365,8 @@ namespace ObveVex.Backend
         {
             // Copies the array reference, not its elements, so the hide pass walks the board's
             // current array.
-            GameObject[] players = self.players;
-            slots = players;
-            int firstSlot = 0;
-            slotIndex = firstSlot;
+            slots = self.players;
+            slotIndex = 0;
             state = 2;
         }
 
