@@ -40,41 +40,41 @@ namespace GTAG_NotificationLib
 			// The array length equals the number of assigned slots, so adding an entry means
 			// growing the array as well, or the new assignment throws IndexOutOfRangeException.
 			UpdateCallTable = new IntPtr[35];
-			UpdateCallTable[0] = (IntPtr)(nint)(delegate*<NotifiLib, bool>)(&IsInitialized);
-			UpdateCallTable[1] = (IntPtr)(nint)(delegate*<string, GameObject>)(&FindCamera);
-			UpdateCallTable[2] = (IntPtr)(nint)(delegate*<UnityEngine.Object, UnityEngine.Object, bool>)(&ObjectsDiffer);
-			UpdateCallTable[3] = (IntPtr)(nint)(delegate*<NotifiLib, void>)(&CallInit);
-			UpdateCallTable[4] = (IntPtr)(nint)(delegate*<NotifiLib, GameObject>)(&GetFollowObject);
-			UpdateCallTable[5] = (IntPtr)(nint)(delegate*<GameObject, Transform>)(&GetFollowTransform);
-			UpdateCallTable[6] = (IntPtr)(nint)(delegate*<NotifiLib, GameObject>)(&GetCameraObject);
-			UpdateCallTable[7] = (IntPtr)(nint)(delegate*<GameObject, Transform>)(&GetCameraTransformX);
-			UpdateCallTable[8] = (IntPtr)(nint)(delegate*<Transform, Vector3>)(&GetCameraPositionX);
-			UpdateCallTable[9] = (IntPtr)(nint)(delegate*<Vector3, float>)(&GetCameraX);
-			UpdateCallTable[10] = (IntPtr)(nint)(delegate*<GameObject, Transform>)(&GetCameraTransformY);
-			UpdateCallTable[11] = (IntPtr)(nint)(delegate*<Transform, Vector3>)(&GetCameraPositionY);
-			UpdateCallTable[12] = (IntPtr)(nint)(delegate*<Vector3, float>)(&GetCameraY);
-			UpdateCallTable[13] = (IntPtr)(nint)(delegate*<GameObject, Transform>)(&GetCameraTransformZ);
-			UpdateCallTable[14] = (IntPtr)(nint)(delegate*<Transform, Vector3>)(&GetCameraPositionZ);
-			UpdateCallTable[15] = (IntPtr)(nint)(delegate*<Vector3, float>)(&GetCameraZ);
-			UpdateCallTable[16] = (IntPtr)(nint)(delegate*<float, float, float, object>)(&CreateFollowPosition);
-			UpdateCallTable[17] = (IntPtr)(nint)(delegate*<Transform, Vector3, void>)(&SetFollowPosition);
-			UpdateCallTable[18] = (IntPtr)(nint)(delegate*<Transform, Quaternion>)(&GetCameraRotation);
-			UpdateCallTable[19] = (IntPtr)(nint)(delegate*<Transform, Quaternion, void>)(&SetFollowRotation);
-			UpdateCallTable[20] = (IntPtr)(nint)(delegate*<NotifiLib, Text>)(&GetDisplayText);
-			UpdateCallTable[21] = (IntPtr)(nint)(delegate*<Text, string>)(&GetDisplayTextValue);
-			UpdateCallTable[22] = (IntPtr)(nint)(delegate*<string, string, bool>)(&TextsDiffer);
-			UpdateCallTable[23] = (IntPtr)(nint)(delegate*<NotifiLib, int>)(&GetDecayCounter);
-			UpdateCallTable[24] = (IntPtr)(nint)(delegate*<NotifiLib, int>)(&GetDecayTime);
-			UpdateCallTable[25] = (IntPtr)(nint)(delegate*<Text, string>)(&GetLinesSource);
-			UpdateCallTable[26] = (IntPtr)(nint)(delegate*<string>)(&GetLineBreak);
-			UpdateCallTable[27] = (IntPtr)(nint)(delegate*<string, char[]>)(&ToSeparators);
-			UpdateCallTable[28] = (IntPtr)(nint)(delegate*<string, char[], string[]>)(&SplitLines);
-			UpdateCallTable[29] = (IntPtr)(nint)(delegate*<IEnumerable<string>, int, IEnumerable<string>>)(&SkipLines);
-			UpdateCallTable[30] = (IntPtr)(nint)(delegate*<IEnumerable<string>, string[]>)(&LinesToArray);
-			UpdateCallTable[31] = (IntPtr)(nint)(delegate*<NotifiLib, string[]>)(&GetNotifilines);
-			UpdateCallTable[32] = (IntPtr)(nint)(delegate*<NotifiLib, string>)(&GetNewText);
-			UpdateCallTable[33] = (IntPtr)(nint)(delegate*<string, string, string, string>)(&JoinThree);
-			UpdateCallTable[34] = (IntPtr)(nint)(delegate*<Text, string, void>)(&SetDisplayText);
+			UpdateCallTable[0] = (IntPtr)(delegate*<NotifiLib, bool>)(&IsInitialized);
+			UpdateCallTable[1] = (IntPtr)(delegate*<string, GameObject>)(&FindCamera);
+			UpdateCallTable[2] = (IntPtr)(delegate*<UnityEngine.Object, UnityEngine.Object, bool>)(&ObjectsDiffer);
+			UpdateCallTable[3] = (IntPtr)(delegate*<NotifiLib, void>)(&CallInit);
+			UpdateCallTable[4] = (IntPtr)(delegate*<NotifiLib, GameObject>)(&GetFollowObject);
+			UpdateCallTable[5] = (IntPtr)(delegate*<GameObject, Transform>)(&GetFollowTransform);
+			UpdateCallTable[6] = (IntPtr)(delegate*<NotifiLib, GameObject>)(&GetCameraObject);
+			UpdateCallTable[7] = (IntPtr)(delegate*<GameObject, Transform>)(&GetCameraTransformX);
+			UpdateCallTable[8] = (IntPtr)(delegate*<Transform, Vector3>)(&GetCameraPositionX);
+			UpdateCallTable[9] = (IntPtr)(delegate*<Vector3, float>)(&GetCameraX);
+			UpdateCallTable[10] = (IntPtr)(delegate*<GameObject, Transform>)(&GetCameraTransformY);
+			UpdateCallTable[11] = (IntPtr)(delegate*<Transform, Vector3>)(&GetCameraPositionY);
+			UpdateCallTable[12] = (IntPtr)(delegate*<Vector3, float>)(&GetCameraY);
+			UpdateCallTable[13] = (IntPtr)(delegate*<GameObject, Transform>)(&GetCameraTransformZ);
+			UpdateCallTable[14] = (IntPtr)(delegate*<Transform, Vector3>)(&GetCameraPositionZ);
+			UpdateCallTable[15] = (IntPtr)(delegate*<Vector3, float>)(&GetCameraZ);
+			UpdateCallTable[16] = (IntPtr)(delegate*<float, float, float, object>)(&CreateFollowPosition);
+			UpdateCallTable[17] = (IntPtr)(delegate*<Transform, Vector3, void>)(&SetFollowPosition);
+			UpdateCallTable[18] = (IntPtr)(delegate*<Transform, Quaternion>)(&GetCameraRotation);
+			UpdateCallTable[19] = (IntPtr)(delegate*<Transform, Quaternion, void>)(&SetFollowRotation);
+			UpdateCallTable[20] = (IntPtr)(delegate*<NotifiLib, Text>)(&GetDisplayText);
+			UpdateCallTable[21] = (IntPtr)(delegate*<Text, string>)(&GetDisplayTextValue);
+			UpdateCallTable[22] = (IntPtr)(delegate*<string, string, bool>)(&TextsDiffer);
+			UpdateCallTable[23] = (IntPtr)(delegate*<NotifiLib, int>)(&GetDecayCounter);
+			UpdateCallTable[24] = (IntPtr)(delegate*<NotifiLib, int>)(&GetDecayTime);
+			UpdateCallTable[25] = (IntPtr)(delegate*<Text, string>)(&GetLinesSource);
+			UpdateCallTable[26] = (IntPtr)(delegate*<string>)(&GetLineBreak);
+			UpdateCallTable[27] = (IntPtr)(delegate*<string, char[]>)(&ToSeparators);
+			UpdateCallTable[28] = (IntPtr)(delegate*<string, char[], string[]>)(&SplitLines);
+			UpdateCallTable[29] = (IntPtr)(delegate*<IEnumerable<string>, int, IEnumerable<string>>)(&SkipLines);
+			UpdateCallTable[30] = (IntPtr)(delegate*<IEnumerable<string>, string[]>)(&LinesToArray);
+			UpdateCallTable[31] = (IntPtr)(delegate*<NotifiLib, string[]>)(&GetNotifilines);
+			UpdateCallTable[32] = (IntPtr)(delegate*<NotifiLib, string>)(&GetNewText);
+			UpdateCallTable[33] = (IntPtr)(delegate*<string, string, string, string>)(&JoinThree);
+			UpdateCallTable[34] = (IntPtr)(delegate*<Text, string, void>)(&SetDisplayText);
 		}
 		/// <summary>
 		/// HUDObj2 is the object the update helpers move to the camera's position and rotation,
@@ -295,17 +295,17 @@ namespace GTAG_NotificationLib
 		private static unsafe void InitNotifyCallTable()
 		{
 			NotifyCallTable = new IntPtr[11];
-			NotifyCallTable[0] = (IntPtr)(nint)(delegate*<float>)(&GetRopeDelay);
-			NotifyCallTable[1] = (IntPtr)(nint)(delegate*<float>)(&GetTime);
-			NotifyCallTable[2] = (IntPtr)(nint)(delegate*<float>)(&GetCurrentTime);
-			NotifyCallTable[3] = (IntPtr)(nint)(delegate*<bool>)(&GetIsEnabled);
-			NotifyCallTable[4] = (IntPtr)(nint)(delegate*<string>)(&GetNotifyLineBreak);
-			NotifyCallTable[5] = (IntPtr)(nint)(delegate*<string, string, bool>)(&TextContains);
-			NotifyCallTable[6] = (IntPtr)(nint)(delegate*<string, string, string>)(&JoinLine);
-			NotifyCallTable[7] = (IntPtr)(nint)(delegate*<Text>)(&GetNotifiText);
-			NotifyCallTable[8] = (IntPtr)(nint)(delegate*<Text, string>)(&GetNotifiTextValue);
-			NotifyCallTable[9] = (IntPtr)(nint)(delegate*<string, string, string>)(&JoinText);
-			NotifyCallTable[10] = (IntPtr)(nint)(delegate*<Text, string, void>)(&SetNotifiText);
+			NotifyCallTable[0] = (IntPtr)(delegate*<float>)(&GetRopeDelay);
+			NotifyCallTable[1] = (IntPtr)(delegate*<float>)(&GetTime);
+			NotifyCallTable[2] = (IntPtr)(delegate*<float>)(&GetCurrentTime);
+			NotifyCallTable[3] = (IntPtr)(delegate*<bool>)(&GetIsEnabled);
+			NotifyCallTable[4] = (IntPtr)(delegate*<string>)(&GetNotifyLineBreak);
+			NotifyCallTable[5] = (IntPtr)(delegate*<string, string, bool>)(&TextContains);
+			NotifyCallTable[6] = (IntPtr)(delegate*<string, string, string>)(&JoinLine);
+			NotifyCallTable[7] = (IntPtr)(delegate*<Text>)(&GetNotifiText);
+			NotifyCallTable[8] = (IntPtr)(delegate*<Text, string>)(&GetNotifiTextValue);
+			NotifyCallTable[9] = (IntPtr)(delegate*<string, string, string>)(&JoinText);
+			NotifyCallTable[10] = (IntPtr)(delegate*<Text, string, void>)(&SetNotifiText);
 		}
 
 		/// <summary>
@@ -317,8 +317,8 @@ namespace GTAG_NotificationLib
 		private static unsafe void InitClearCallTable()
 		{
 			ClearCallTable = new IntPtr[2];
-			ClearCallTable[0] = (IntPtr)(nint)(delegate*<Text>)(&GetClearText);
-			ClearCallTable[1] = (IntPtr)(nint)(delegate*<Text, string, void>)(&SetClearText);
+			ClearCallTable[0] = (IntPtr)(delegate*<Text>)(&GetClearText);
+			ClearCallTable[1] = (IntPtr)(delegate*<Text, string, void>)(&SetClearText);
 		}
 
 		public static Text GetPastText() => NotifiText;
@@ -338,16 +338,16 @@ namespace GTAG_NotificationLib
 		private static unsafe void InitClearPastCallTable()
 		{
 			ClearPastCallTable = new IntPtr[10];
-			ClearPastCallTable[0] = (IntPtr)(nint)(delegate*<Text>)(&GetPastText);
-			ClearPastCallTable[1] = (IntPtr)(nint)(delegate*<Text, string>)(&GetPastTextValue);
-			ClearPastCallTable[2] = (IntPtr)(nint)(delegate*<string>)(&GetPastLineBreak);
-			ClearPastCallTable[3] = (IntPtr)(nint)(delegate*<string, char[]>)(&ToPastSeparators);
-			ClearPastCallTable[4] = (IntPtr)(nint)(delegate*<string, char[], string[]>)(&SplitPastLines);
-			ClearPastCallTable[5] = (IntPtr)(nint)(delegate*<IEnumerable<string>, int, IEnumerable<string>>)(&SkipPastLines);
-			ClearPastCallTable[6] = (IntPtr)(nint)(delegate*<IEnumerable<string>, string[]>)(&PastLinesToArray);
-			ClearPastCallTable[7] = (IntPtr)(nint)(delegate*<string, string, bool>)(&PastLineDiffers);
-			ClearPastCallTable[8] = (IntPtr)(nint)(delegate*<string, string, string, string>)(&JoinPastText);
-			ClearPastCallTable[9] = (IntPtr)(nint)(delegate*<Text, string, void>)(&SetPastText);
+			ClearPastCallTable[0] = (IntPtr)(delegate*<Text>)(&GetPastText);
+			ClearPastCallTable[1] = (IntPtr)(delegate*<Text, string>)(&GetPastTextValue);
+			ClearPastCallTable[2] = (IntPtr)(delegate*<string>)(&GetPastLineBreak);
+			ClearPastCallTable[3] = (IntPtr)(delegate*<string, char[]>)(&ToPastSeparators);
+			ClearPastCallTable[4] = (IntPtr)(delegate*<string, char[], string[]>)(&SplitPastLines);
+			ClearPastCallTable[5] = (IntPtr)(delegate*<IEnumerable<string>, int, IEnumerable<string>>)(&SkipPastLines);
+			ClearPastCallTable[6] = (IntPtr)(delegate*<IEnumerable<string>, string[]>)(&PastLinesToArray);
+			ClearPastCallTable[7] = (IntPtr)(delegate*<string, string, bool>)(&PastLineDiffers);
+			ClearPastCallTable[8] = (IntPtr)(delegate*<string, string, string, string>)(&JoinPastText);
+			ClearPastCallTable[9] = (IntPtr)(delegate*<Text, string, void>)(&SetPastText);
 		}
 
 		/// <summary>
@@ -358,10 +358,10 @@ namespace GTAG_NotificationLib
 		private static unsafe void InitMaterialCallTable()
 		{
 			MaterialCallTable = new IntPtr[3];
-			MaterialCallTable[0] = (IntPtr)(nint)(delegate*<string, Shader>)(&FindShader);
-			MaterialCallTable[1] = (IntPtr)(nint)(delegate*<Shader, Material>)(&CreateMaterial);
+			MaterialCallTable[0] = (IntPtr)(delegate*<string, Shader>)(&FindShader);
+			MaterialCallTable[1] = (IntPtr)(delegate*<Shader, Material>)(&CreateMaterial);
 			// This slot's target takes a MonoBehaviour, so the caller must pass one.
-			MaterialCallTable[2] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
+			MaterialCallTable[2] = (IntPtr)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
 		}
 
 		/// <summary>
@@ -385,12 +385,12 @@ namespace GTAG_NotificationLib
 		private static unsafe void InitStartupCallTable()
 		{
 			StartupCallTable = new IntPtr[6];
-			StartupCallTable[0] = (IntPtr)(nint)(delegate*<void>)(&RunInitMaterialCallTable);
-			StartupCallTable[1] = (IntPtr)(nint)(delegate*<void>)(&RunInitClearPastCallTable);
-			StartupCallTable[2] = (IntPtr)(nint)(delegate*<void>)(&RunInitClearCallTable);
-			StartupCallTable[3] = (IntPtr)(nint)(delegate*<void>)(&RunInitNotifyCallTable);
-			StartupCallTable[4] = (IntPtr)(nint)(delegate*<void>)(&RunInitUpdateCallTable);
-			StartupCallTable[5] = (IntPtr)(nint)(delegate*<void>)(&RunInitInitCallTable);
+			StartupCallTable[0] = (IntPtr)(delegate*<void>)(&RunInitMaterialCallTable);
+			StartupCallTable[1] = (IntPtr)(delegate*<void>)(&RunInitClearPastCallTable);
+			StartupCallTable[2] = (IntPtr)(delegate*<void>)(&RunInitClearCallTable);
+			StartupCallTable[3] = (IntPtr)(delegate*<void>)(&RunInitNotifyCallTable);
+			StartupCallTable[4] = (IntPtr)(delegate*<void>)(&RunInitUpdateCallTable);
+			StartupCallTable[5] = (IntPtr)(delegate*<void>)(&RunInitInitCallTable);
 		}
 	}
 }

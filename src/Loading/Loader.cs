@@ -28,16 +28,16 @@ namespace Loading
 		private static unsafe void InitLoaderCallTable()
 		{
 			LoaderCallTable = new IntPtr[4];
-			LoaderCallTable[0] = (IntPtr)(nint)(delegate*<GameObject>)(&CreateGameObject);
-			LoaderCallTable[1] = (IntPtr)(nint)(delegate*<GameObject>)(&GetLoaderObject);
-			LoaderCallTable[2] = (IntPtr)(nint)(delegate*<GameObject, Plugin>)(&AddPlugin);
-			LoaderCallTable[3] = (IntPtr)(nint)(delegate*<UnityEngine.Object, void>)(&KeepOnLoad);
+			LoaderCallTable[0] = (IntPtr)(delegate*<GameObject>)(&CreateGameObject);
+			LoaderCallTable[1] = (IntPtr)(delegate*<GameObject>)(&GetLoaderObject);
+			LoaderCallTable[2] = (IntPtr)(delegate*<GameObject, Plugin>)(&AddPlugin);
+			LoaderCallTable[3] = (IntPtr)(delegate*<UnityEngine.Object, void>)(&KeepOnLoad);
 		}
 		private static unsafe void InitBehaviourCallTable()
 		{
 			BehaviourCallTable = new IntPtr[1];
 			// The single entry requires a MonoBehaviour argument.
-			BehaviourCallTable[0] = (IntPtr)(nint)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
+			BehaviourCallTable[0] = (IntPtr)(delegate*<MonoBehaviour, void>)(&BaseConstructor);
 		}
 		private static GameObject gameobject;
 		public static bool loaded;
